@@ -95,6 +95,30 @@ public class Heart
 			morse += morsecode[c.ToString().ToUpper()].ToString() + morsecode[string.Empty].ToString();
 		Debug.Log(morse);
 	}
+	
+	const int UNIT = 5;	// frames of one morse unit
+	
+	// This frame's pulse: the steady beat, or the morse message element by element
+	public int beat(float time)
+	{
+		if (normal)
+			return time % 1 < 0.07f ? 1 : 0;
+		if (countdown == 0)
+		{
+			if (index == morse.Length)
+			{
+				normal = true;
+				index = 0;
+				return beat(time);
+			}
+			var c = morse[index++];
+			val = c == ' ' ? 0 : 1;
+			countdown = (c == '-' ? 4 : c == '.' ? 2 : 1) * UNIT;
+		}
+		if (countdown-- == UNIT)
+			val = 0;
+		return (int)val;
+	}
 }
 
 [System.Serializable]
