@@ -43,8 +43,9 @@ namespace UnityEngine {
 	}
 
 	public class Object {
-		// The object and its children leave the scene.
+		// A material is freed; a game object and its children leave the scene.
 		public static void Destroy(Object obj) {
+			if (obj is Material) { Material.alive.Remove((Material)obj); return; }
 			var go = (GameObject)obj;
 			GameObject.scene.Remove(go);
 			foreach (var child in go.transform.Cast<Transform>().ToArray())
@@ -158,7 +159,10 @@ namespace UnityEngine {
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 	}
 
-	public class Material {
+	// Each renderer's own material stays alive until it is destroyed.
+	public class Material : Object {
+		public static HashSet<Material> alive = new HashSet<Material>();
+		public Material() { alive.Add(this); }
 		public Color color;
 		public Texture2D mainTexture;
 		public void SetTexture(string name, Texture2D texture) { mainTexture = texture; }

@@ -112,7 +112,9 @@ public class JobTests {
 		Assert.All(peaks, p => Assert.Equal("Marker", p.tag));
 		Assert.All(peaks, p => Assert.Equal(3, p.transform.localScale.y * 10, 3));
 		Assert.Equal(new[] { -3.75f, 1.25f }, peaks.Select(p => p.transform.position.x), (a, b) => Math.Abs(a - b) < 0.05f);
+		var materials = Material.alive.Count;
 		Assert.Contains("play WaveLine2 at pitch 0.5", Frames(Repeat("", 70)));
+		Assert.Equal(materials, Material.alive.Count);
 	}
 
 	[Fact]

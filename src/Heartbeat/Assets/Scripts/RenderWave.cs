@@ -49,8 +49,10 @@ public class RenderWave : MonoBehaviour {
 	
 	void Update () {
 		
-		for(int i=0; i < peak_count; i++)
+		for(int i=0; i < peak_count; i++){
+		  Destroy(peak_list[i].marker.renderer.material);
 		  Destroy(peak_list[i].marker);
+		}
 		
 		LineRenderer lineRenderer = this.gameObject.renderer as LineRenderer;
 		lineRenderer.SetVertexCount(n);
