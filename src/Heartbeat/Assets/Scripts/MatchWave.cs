@@ -16,7 +16,7 @@ public class MatchWave : MonoBehaviour {
 		
 		foreach(GameObject ua in markers){
 			
-			float mindis = ((GameObject)this.gameObject).transform.localScale.x;	//Search aka mindis = xScale
+			float mindis = this.gameObject.transform.localScale.x;	//Search aka mindis = xScale
 			
 			foreach(GameObject ub in markers){
 				if(ua == ub)

@@ -13,9 +13,9 @@ public class MovingPlatform : MonoBehaviour {
 	
 	void  Start () {
 	Transform wp = this.gameObject.transform.Find("Waypoints");
-	waypoints = new Vector3[wp.transform.childCount];
+	waypoints = new Vector3[wp.childCount];
 	int i = 0;
-	foreach(Transform t in wp.transform)
+	foreach(Transform t in wp)
 	 waypoints[ i++] = t.position;
 	 gameObject.transform.position = waypoints[currentPoint];
 	}

@@ -70,7 +70,7 @@ public class RenderWave : MonoBehaviour {
 		
 		for(int ind = 0; ind < n ; ind++){
 			float x = (1.0F * ( ind - n / 2.0F) / n );		//-0.5 < x < +0.5
-			float y = Mathf.Sin(frequency*3.1415927f*2.0f*(phase+Time.time*speed+(1.0F * ind)/n));
+			float y = Mathf.Sin(frequency*Mathf.PI*2.0f*(phase+Time.time*speed+(1.0F * ind)/n));
 			//Create peaks
 			if (direction == 0){
 				if(init){
