@@ -3,8 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class Gush : MonoBehaviour {
 	
-	public Gush(){}
-	
 	void Start () {}
 	
 	void Update () {}

@@ -3,9 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class MatchWave : MonoBehaviour {
 	
-	public MatchWave(){
-	}
-	
 	void Start () {
 	
 	}

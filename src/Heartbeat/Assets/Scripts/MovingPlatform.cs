@@ -8,9 +8,6 @@ public class MovingPlatform : MonoBehaviour {
 	public Vector3 velocity;
 	int startTime;
 	
-	public MovingPlatform(){
-	}
-	
 	void  Start () {
 	Transform wp = this.gameObject.transform.Find("Waypoints");
 	waypoints = new Vector3[wp.childCount];

@@ -5,8 +5,6 @@ public class Player : MonoBehaviour {
 	
 	int jumpCount;
 	
-	public Player(){}
-	
 	void Start () {jumpCount = 0;}
 	
 	void Update () {

@@ -6,10 +6,6 @@ public class Switch : MonoBehaviour {
 	public int frequency;
 	bool on;
 	
-	public Switch(){
-	
-	}
-	
 	void Start () {
 		on = false;
 	}
