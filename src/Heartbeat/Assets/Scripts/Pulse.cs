@@ -158,17 +158,11 @@ public class Door
 [System.Serializable]
 public class Pulse : MonoBehaviour {
 	public string phrase = "Sometimes the heart sees what is invisible to the eye";
-	[System.NonSerialized]
     static int SIGNAL_COUNT = 3;
-	[System.NonSerialized]
     static int SIGNAL_HEART = 1;
-	[System.NonSerialized]
     static int SIGNAL_PLAYER = 0;
-	[System.NonSerialized]
     static int SIGNAL_TOTAL = 2;
-	[System.NonSerialized]
 	static float SIGNAL_SCALE = 4;
-	[System.NonSerialized]
 	static int SIGNAL_WIDTH = (int)(32 * SIGNAL_SCALE);
 	
     Heart heart;
